@@ -1,0 +1,47 @@
+using System.Data;
+using Almera.DataCollection.Group1;
+using Xunit;
+
+namespace Almera.DataCollection.Tests
+{
+	public class MessageTests
+	{
+		[Fact]
+		public void EncodePadsIntsWithZerosAndStringsWithSpaces()
+		{
+			DataTable table = new DataTable();
+			table.Columns.Add("Field11", typeof(int));
+			table.Columns.Add("Field12", typeof(string));
+			table.Rows.Add(7, "a");
+			table.Rows.Add(42, "bc");
+
+			Assert.Equal("07a \n42bc", new Message1().Encode(table));
+		}
+
+		[Fact]
+		public void DecodeReadsTypedRowsFromFixedWidthLines()
+		{
+			DataTable table = new Message1().Decode("07a \n42bc");
+
+			Assert.Equal(typeof(int), table.Columns["Field11"].DataType);
+			Assert.Equal(2, table.Rows.Count);
+			Assert.Equal(7, table.Rows[0]["Field11"]);
+			Assert.Equal("a ", table.Rows[0]["Field12"]);
+			Assert.Equal(42, table.Rows[1]["Field11"]);
+
+			DataTable table2 = new Message2().Decode("Hospital  ");
+			Assert.Equal("Hospital  ", table2.Rows[0]["Field21"]);
+		}
+
+		[Fact]
+		public void EncodeRejectsStringLongerThanItsField()
+		{
+			DataTable table = new DataTable();
+			table.Columns.Add("Field21", typeof(string));
+			table.Rows.Add("HospitalData");
+
+			GeneralMessageException error = Assert.Throws<GeneralMessageException>(() => new Message2().Encode(table));
+			Assert.Contains("Field21", error.Message);
+		}
+	}
+}
