@@ -583,7 +583,7 @@ namespace Almera.DLF1
 		{
 			global::Almera.DLF1.Message messageElement = (global::Almera.DLF1.Message)element;
 
-			LinkedElementCollection<global::Almera.DLF1.Field> fields = messageElement.Fields ;
+			LinkedElementCollection<global::Almera.DLF1.Field> fields = messageElement.fields ;
 			return fields;
 		}
 		#endregion
