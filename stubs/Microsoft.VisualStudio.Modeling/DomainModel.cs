@@ -201,16 +201,6 @@ namespace Microsoft.VisualStudio.Modeling
 		{
 			get { return this.Model.Id; }
 		}
-
-		public string Name
-		{
-			get { return this.Model.GetType().Name; }
-		}
-
-		public Type ImplementationType
-		{
-			get { return this.Model.GetType(); }
-		}
 	}
 
 	/// <summary>
@@ -302,11 +292,6 @@ namespace Microsoft.VisualStudio.Modeling
 				}
 			}
 			return false;
-		}
-
-		public bool IsDerivedFrom(DomainClassInfo domainClass)
-		{
-			return domainClass != null && this.IsDerivedFrom(domainClass.Id);
 		}
 
 		public DomainPropertyInfo FindDomainProperty(Guid id)
@@ -465,16 +450,6 @@ namespace Microsoft.VisualStudio.Modeling
 			get { return this.DomainRelationship.Roles[this.IsSource ? 1 : 0]; }
 		}
 
-		public bool IsEmbedding
-		{
-			get { return this.IsSource && this.DomainRelationship.IsEmbedding; }
-		}
-
-		public bool IsMany
-		{
-			get { return this.Multiplicity == Multiplicity.ZeroMany || this.Multiplicity == Multiplicity.OneMany; }
-		}
-
 		#region Navigation
 		private static DomainRoleInfo Find(ModelElement element, Guid domainRoleId)
 		{
@@ -552,11 +527,6 @@ namespace Microsoft.VisualStudio.Modeling
 			}
 			return result.AsReadOnly();
 		}
-
-		public ReadOnlyCollection<ElementLink> GetElementLinks(ModelElement element)
-		{
-			return element.LinksOf(this).AsReadOnly();
-		}
 		#endregion
 	}
 
@@ -574,11 +544,6 @@ namespace Microsoft.VisualStudio.Modeling
 		internal DomainDataDirectory(Store store)
 		{
 			this.store = store;
-		}
-
-		public ICollection<DomainClassInfo> DomainClasses
-		{
-			get { return this.classes.Values; }
 		}
 
 		public DomainClassInfo GetDomainClass(Guid domainClassId)

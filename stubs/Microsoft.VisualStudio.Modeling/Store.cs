@@ -42,11 +42,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public EventManagerDirectory EventManagerDirectory { get; private set; }
 		public bool Disposed { get; private set; }
 
-		public ReadOnlyCollection<DomainModel> DomainModels
-		{
-			get { return this.domainModels.AsReadOnly(); }
-		}
-
 		/// <summary>
 		/// Creates the given domain models and reads their metadata.
 		/// </summary>
@@ -63,11 +58,6 @@ namespace Microsoft.VisualStudio.Modeling
 				this.domainModels.Add(model);
 				this.DomainDataDirectory.Register(model);
 			}
-		}
-
-		public DomainModel GetDomainModel(Guid domainModelId)
-		{
-			return this.domainModels.Find(m => m.Id == domainModelId);
 		}
 
 		internal IElementVisitorFilter GetClosureFilter(ClosureType type, ICollection<ModelElement> roots)

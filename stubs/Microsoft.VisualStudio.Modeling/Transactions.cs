@@ -29,11 +29,6 @@ namespace Microsoft.VisualStudio.Modeling
 			get { return this.open.Count > 0 ? this.open.Peek() : null; }
 		}
 
-		public Transaction BeginTransaction()
-		{
-			return this.BeginTransaction(string.Empty, false);
-		}
-
 		public Transaction BeginTransaction(string transactionName)
 		{
 			return this.BeginTransaction(transactionName, false);

@@ -364,8 +364,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		{
 		}
 
-		public string ConnectionWarning { get; private set; }
-
 		protected virtual ConnectionType[] GetConnectionTypes(ShapeElement sourceShapeElement, ShapeElement targetShapeElement)
 		{
 			return new ConnectionType[0];
@@ -382,8 +380,8 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 					this.source = shape;
 				}
 			}
-			this.ConnectionWarning = warning;
 		}
+
 
 		internal override void MouseUp(DiagramClientView clientView, ShapeElement shape)
 		{
@@ -406,7 +404,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 						break;
 					}
 				}
-				this.ConnectionWarning = warning;
 			}
 			finally
 			{

@@ -859,18 +859,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		{
 			this.brushes[brushId] = settings;
 		}
-
-		public PenSettings GetPen(StyleSetResourceId penId)
-		{
-			PenSettings settings;
-			return this.pens.TryGetValue(penId, out settings) ? settings : null;
-		}
-
-		public BrushSettings GetBrush(StyleSetResourceId brushId)
-		{
-			BrushSettings settings;
-			return this.brushes.TryGetValue(brushId, out settings) ? settings : null;
-		}
 	}
 
 	public static class ImageHelper

@@ -93,11 +93,6 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 			this.LogViolation(ViolationType.Error, description, code, elements);
 		}
 
-		public void LogWarning(string description, string code, params ModelElement[] elements)
-		{
-			this.LogViolation(ViolationType.Warning, description, code, elements);
-		}
-
 		public void LogViolation(ViolationType type, string description, string code, params ModelElement[] elements)
 		{
 			this.messages.Add(new ValidationMessage(type, description, code, elements ?? new ModelElement[0]));
