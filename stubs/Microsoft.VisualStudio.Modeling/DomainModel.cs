@@ -424,10 +424,6 @@ namespace Microsoft.VisualStudio.Modeling
 			this.Id = id;
 			this.RolePlayer = rolePlayer;
 			this.IsSource = attribute.Order == DomainRoleOrder.Source;
-			this.PropertyName = attribute.PropertyName;
-			this.Multiplicity = attribute.Multiplicity;
-			this.PropagatesDelete = attribute.PropagatesDelete;
-			this.PropagatesCopy = attribute.PropagatesCopy;
 		}
 
 		public DomainRelationshipInfo DomainRelationship { get; private set; }
@@ -435,10 +431,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public Guid Id { get; private set; }
 		public DomainClassInfo RolePlayer { get; private set; }
 		public bool IsSource { get; private set; }
-		public string PropertyName { get; private set; }
-		public Multiplicity Multiplicity { get; private set; }
-		public bool PropagatesDelete { get; private set; }
-		public bool PropagatesCopy { get; private set; }
 
 		internal int Index
 		{

@@ -48,8 +48,6 @@ namespace Microsoft.VisualStudio.Modeling
 
 		public bool Failed { get; private set; }
 
-		public System.Text.Encoding Encoding { get; set; }
-
 		public void AddMessage(SerializationMessage message)
 		{
 			if (message == null) throw new ArgumentNullException("message");

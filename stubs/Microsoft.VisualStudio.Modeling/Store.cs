@@ -122,12 +122,6 @@ namespace Microsoft.VisualStudio.Modeling
 			get { return this.ordered.AsReadOnly(); }
 		}
 
-		public ModelElement GetElement(Guid id)
-		{
-			ModelElement element;
-			return this.elements.TryGetValue(id, out element) ? element : null;
-		}
-
 		public ReadOnlyCollection<T> FindElements<T>() where T : ModelElement
 		{
 			List<T> found = new List<T>();

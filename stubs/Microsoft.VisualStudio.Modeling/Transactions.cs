@@ -36,7 +36,7 @@ namespace Microsoft.VisualStudio.Modeling
 
 		public Transaction BeginTransaction(string transactionName, bool isSerializing)
 		{
-			Transaction transaction = new Transaction(this, transactionName, isSerializing, this.Log.Count, this.open.Count == 0);
+			Transaction transaction = new Transaction(this, this.Log.Count, this.open.Count == 0);
 			this.open.Push(transaction);
 			return transaction;
 		}
@@ -141,19 +141,15 @@ namespace Microsoft.VisualStudio.Modeling
 	{
 		private readonly TransactionManager manager;
 
-		internal Transaction(TransactionManager manager, string name, bool isSerializing, int logStart, bool isTopLevel)
+		internal Transaction(TransactionManager manager, int logStart, bool isTopLevel)
 		{
 			this.manager = manager;
-			this.Name = name;
-			this.IsSerializing = isSerializing;
 			this.LogStart = logStart;
 			this.IsTopLevel = isTopLevel;
 			this.IsActive = true;
 		}
 
-		public string Name { get; private set; }
 		public bool IsActive { get; private set; }
-		public bool IsSerializing { get; private set; }
 		internal int LogStart { get; private set; }
 		internal bool IsTopLevel { get; private set; }
 

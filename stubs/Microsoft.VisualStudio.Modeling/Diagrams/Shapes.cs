@@ -200,8 +200,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 	[DomainObjectId("7a3f0c11-2d4e-4b6a-9c8d-1e2f3a4b5d02")]
 	public abstract class ShapeElement : PresentationElement
 	{
-		private static readonly Dictionary<Type, StyleSet> styleSets = new Dictionary<Type, StyleSet>();
-
 		protected ShapeElement(Partition partition, PropertyAssignment[] propertyAssignments)
 			: base(partition, propertyAssignments)
 		{
@@ -229,20 +227,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		#region Styles, shape fields and decorators
 		protected virtual StyleSet ClassStyleSet
 		{
-			get
-			{
-				StyleSet styleSet;
-				if (!styleSets.TryGetValue(this.GetType(), out styleSet))
-				{
-					styleSets.Add(this.GetType(), styleSet = this.CreateClassStyleSet());
-				}
-				return styleSet;
-			}
-		}
-
-		public StyleSet StyleSet
-		{
-			get { return this.ClassStyleSet; }
+			get { return this.CreateClassStyleSet(); }
 		}
 
 		protected StyleSet CreateClassStyleSet()
