@@ -31,10 +31,16 @@ namespace Almera.DataCollection.Tests
 
 			DataTable table2 = new Message2().Decode("Hospital  ");
 			Assert.Equal("Hospital  ", table2.Rows[0]["Field21"]);
+
+			// the encoding of an empty table, and lines whose trailing spaces are lost
+			Assert.Equal(0, new Message1().Decode("").Rows.Count);
+			Assert.Equal(0, new Message2().Decode("").Rows.Count);
+			Assert.Equal("a ", new Message1().Decode("07a").Rows[0]["Field12"]);
+			Assert.Equal("Hospital  ", new Message2().Decode("Hospital").Rows[0]["Field21"]);
 		}
 
 		[Fact]
-		public void EncodeRejectsStringLongerThanItsField()
+		public void EncodeRejectsValueLongerThanItsField()
 		{
 			DataTable table = new DataTable();
 			table.Columns.Add("Field21", typeof(string));
@@ -42,6 +48,14 @@ namespace Almera.DataCollection.Tests
 
 			GeneralMessageException error = Assert.Throws<GeneralMessageException>(() => new Message2().Encode(table));
 			Assert.Contains("Field21", error.Message);
+
+			DataTable table1 = new DataTable();
+			table1.Columns.Add("Field11", typeof(int));
+			table1.Columns.Add("Field12", typeof(string));
+			table1.Rows.Add(100, "a");
+
+			error = Assert.Throws<GeneralMessageException>(() => new Message1().Encode(table1));
+			Assert.Contains("Field11", error.Message);
 		}
 	}
 }

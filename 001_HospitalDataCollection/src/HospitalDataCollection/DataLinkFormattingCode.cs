@@ -81,6 +81,9 @@ namespace Almera.DataCollection.Group1
                             outputData.Append("0");
                         }
                         int inputData = (int)fieldData;
+                        if (inputData.ToString(outputData.ToString()).Length > length)
+                            throw new GeneralMessageException("The length of "
+                                + fieldsDefinition[row].Name + " is too long! ");
                         encodedData.Append(inputData.ToString(outputData.ToString()));
                     }
                 }
@@ -119,14 +122,14 @@ namespace Almera.DataCollection.Group1
 
             //split the input at the line break \n, which separates the lines in a table
             //and then use them to read each line individually
-            string[] lines = data.Split('\n');
+            string[] lines = data.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string input in lines)
             {
                 //every line in a table is a data row
                 DataRow newRow = dataTable.NewRow();
                 for (int column = 0; column < fieldsDefinition.Length; column++)
                 {
-                    string fieldData = input.Substring(fieldsDefinition[column].From, fieldsDefinition[column].To - fieldsDefinition[column].From+1);
+                    string fieldData = input.PadRight(fieldsDefinition[column].To + 1).Substring(fieldsDefinition[column].From, fieldsDefinition[column].To - fieldsDefinition[column].From+1);
                     
                     //validate the data type
                     if(fieldsDefinition[column].FieldType == typeof(string))
@@ -220,6 +223,9 @@ namespace Almera.DataCollection.Group1
                             outputData.Append("0");
                         }
                         int inputData = (int)fieldData;
+                        if (inputData.ToString(outputData.ToString()).Length > length)
+                            throw new GeneralMessageException("The length of "
+                                + fieldsDefinition[row].Name + " is too long! ");
                         encodedData.Append(inputData.ToString(outputData.ToString()));
                     }
                 }
@@ -258,14 +264,14 @@ namespace Almera.DataCollection.Group1
 
             //split the input at the line break \n, which separates the lines in a table
             //and then use them to read each line individually
-            string[] lines = data.Split('\n');
+            string[] lines = data.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string input in lines)
             {
                 //every line in a table is a data row
                 DataRow newRow = dataTable.NewRow();
                 for (int column = 0; column < fieldsDefinition.Length; column++)
                 {
-                    string fieldData = input.Substring(fieldsDefinition[column].From, fieldsDefinition[column].To - fieldsDefinition[column].From + 1);
+                    string fieldData = input.PadRight(fieldsDefinition[column].To + 1).Substring(fieldsDefinition[column].From, fieldsDefinition[column].To - fieldsDefinition[column].From + 1);
 
                     //validate the data type
                     if (fieldsDefinition[column].FieldType == typeof(string))
