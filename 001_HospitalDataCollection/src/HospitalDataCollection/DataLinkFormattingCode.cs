@@ -81,10 +81,11 @@ namespace Almera.DataCollection.Group1
                             outputData.Append("0");
                         }
                         int inputData = (int)fieldData;
-                        if (inputData.ToString(outputData.ToString()).Length > length)
+                        string formattedData = inputData.ToString(outputData.ToString());
+                        if (formattedData.Length > length)
                             throw new GeneralMessageException("The length of "
                                 + fieldsDefinition[row].Name + " is too long! ");
-                        encodedData.Append(inputData.ToString(outputData.ToString()));
+                        encodedData.Append(formattedData);
                     }
                 }
                 encodedData.Append("\n");
@@ -223,10 +224,11 @@ namespace Almera.DataCollection.Group1
                             outputData.Append("0");
                         }
                         int inputData = (int)fieldData;
-                        if (inputData.ToString(outputData.ToString()).Length > length)
+                        string formattedData = inputData.ToString(outputData.ToString());
+                        if (formattedData.Length > length)
                             throw new GeneralMessageException("The length of "
                                 + fieldsDefinition[row].Name + " is too long! ");
-                        encodedData.Append(inputData.ToString(outputData.ToString()));
+                        encodedData.Append(formattedData);
                     }
                 }
                 encodedData.Append("\n");
