@@ -47,19 +47,19 @@ namespace Almera.DataCollection.Group1
             foreach (DataRow dataRow in dataTable.Rows)
             {
                 //run out of every field of the data row
-                for (int row = 0; row < fieldsDefinition.Length; row++)
+                for (int column = 0; column < fieldsDefinition.Length; column++)
                 {
                     //definition of message is from beginning to end of a line
-                    object fieldData = dataRow[fieldsDefinition[row].Name];
+                    object fieldData = dataRow[fieldsDefinition[column].Name];
 
                     //define the width of every field
-                    int length = fieldsDefinition[row].To - fieldsDefinition[row].From+1;
+                    int length = fieldsDefinition[column].To - fieldsDefinition[column].From+1;
                     if (fieldData is string)
                     {
                         string inputData =Convert.ToString(fieldData);
                         if(inputData.Length>length)
                             throw new GeneralMessageException("The length of "
-                                + fieldsDefinition[row].Name +" is too long! ");
+                                + fieldsDefinition[column].Name +" is too long! ");
 
                         encodedData.Append(inputData);
                         //pad null spaces in the end of field
@@ -84,7 +84,7 @@ namespace Almera.DataCollection.Group1
                         string formattedData = inputData.ToString(outputData.ToString());
                         if (formattedData.Length > length)
                             throw new GeneralMessageException("The length of "
-                                + fieldsDefinition[row].Name + " is too long! ");
+                                + fieldsDefinition[column].Name + " is too long! ");
                         encodedData.Append(formattedData);
                     }
                 }
@@ -190,19 +190,19 @@ namespace Almera.DataCollection.Group1
             foreach (DataRow dataRow in dataTable.Rows)
             {
                 //run out of every field of the data row
-                for (int row = 0; row < fieldsDefinition.Length; row++)
+                for (int column = 0; column < fieldsDefinition.Length; column++)
                 {
                     //definition of message is from beginning to end of a line
-                    object fieldData = dataRow[fieldsDefinition[row].Name];
+                    object fieldData = dataRow[fieldsDefinition[column].Name];
 
                     //define the width of every field
-                    int length = fieldsDefinition[row].To - fieldsDefinition[row].From + 1;
+                    int length = fieldsDefinition[column].To - fieldsDefinition[column].From + 1;
                     if (fieldData is string)
                     {
                         string inputData = Convert.ToString(fieldData);
                         if (inputData.Length > length)
                             throw new GeneralMessageException("The length of "
-                                + fieldsDefinition[row].Name + " is too long! ");
+                                + fieldsDefinition[column].Name + " is too long! ");
 
                         encodedData.Append(inputData);
                         //pad null spaces in the end of field
@@ -227,7 +227,7 @@ namespace Almera.DataCollection.Group1
                         string formattedData = inputData.ToString(outputData.ToString());
                         if (formattedData.Length > length)
                             throw new GeneralMessageException("The length of "
-                                + fieldsDefinition[row].Name + " is too long! ");
+                                + fieldsDefinition[column].Name + " is too long! ");
                         encodedData.Append(formattedData);
                     }
                 }
