@@ -266,11 +266,11 @@ namespace Almera.DLF1
 
 			if (element != null)
 			{
-				ReadOnlyCollection<ModelElement> rs = element.LinkedElements;
-				if (rs.Count == 2)
+				ReadOnlyCollection<ModelElement> linkedElements = element.LinkedElements;
+				if (linkedElements.Count == 2)
 				{
 					Diagram currentDiagram = Diagram;
-					foreach (global::Microsoft.VisualStudio.Modeling.Diagrams.PresentationElement pe in global::Microsoft.VisualStudio.Modeling.Diagrams.PresentationViewsSubject.GetPresentation(rs[0]))
+					foreach (global::Microsoft.VisualStudio.Modeling.Diagrams.PresentationElement pe in global::Microsoft.VisualStudio.Modeling.Diagrams.PresentationViewsSubject.GetPresentation(linkedElements[0]))
 					{
 						global::Microsoft.VisualStudio.Modeling.Diagrams.NodeShape nodeShape = pe as global::Microsoft.VisualStudio.Modeling.Diagrams.NodeShape;
 						if (nodeShape != null && nodeShape.Diagram == currentDiagram)
@@ -280,7 +280,7 @@ namespace Almera.DLF1
 						}
 					}
 
-					foreach (global::Microsoft.VisualStudio.Modeling.Diagrams.PresentationElement pe in global::Microsoft.VisualStudio.Modeling.Diagrams.PresentationViewsSubject.GetPresentation(rs[1]))
+					foreach (global::Microsoft.VisualStudio.Modeling.Diagrams.PresentationElement pe in global::Microsoft.VisualStudio.Modeling.Diagrams.PresentationViewsSubject.GetPresentation(linkedElements[1]))
 					{
 						global::Microsoft.VisualStudio.Modeling.Diagrams.NodeShape nodeShape = pe as global::Microsoft.VisualStudio.Modeling.Diagrams.NodeShape;
 						if (nodeShape != null && nodeShape.Diagram == currentDiagram)

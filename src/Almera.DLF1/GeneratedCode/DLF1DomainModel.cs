@@ -35,7 +35,7 @@ namespace Almera.DLF1
 		private static Dictionary<Type, int> createElementLinkMap;
 		private static ResourceManager resourceManager;
 		private static IElementVisitorFilter copyClosure;
-		private static IElementVisitorFilter removeClosure;
+		private static IElementVisitorFilter deleteClosure;
 
 		/// <summary>
 		/// DLF1DomainModel domain model constructor.
@@ -256,14 +256,14 @@ namespace Almera.DLF1
 		{
 			get
 			{
-				if ((DLF1DomainModel.removeClosure == null))
+				if ((DLF1DomainModel.deleteClosure == null))
 				{
 					ChainingElementVisitorFilter deleteFilter = new ChainingElementVisitorFilter();
 					deleteFilter.AddFilter(new DLF1DeleteClosure());
 					deleteFilter.AddFilter(new Microsoft.VisualStudio.Modeling.Diagrams.CoreDesignSurfaceDeleteClosure());
-					DLF1DomainModel.removeClosure = deleteFilter;
+					DLF1DomainModel.deleteClosure = deleteFilter;
 				}
-				return DLF1DomainModel.removeClosure;
+				return DLF1DomainModel.deleteClosure;
 			}
 		}
 		#endregion

@@ -631,12 +631,12 @@ namespace Almera.DLF1
 		/// <param name="writer">XmlWriter to write to.</param>
 		private static void WriteChildElements(SerializationContext serializationContext, DataLinkFormattingModel element, XmlWriter writer)
 		{
-			ReadOnlyCollection<DataLinkFormattingModelHasgroups> insts = DataLinkFormattingModelHasgroups.GetLinksTogroups(element);
-			if (!serializationContext.Result.Failed && insts.Count > 0)
+			ReadOnlyCollection<DataLinkFormattingModelHasgroups> groupsLinks = DataLinkFormattingModelHasgroups.GetLinksTogroups(element);
+			if (!serializationContext.Result.Failed && groupsLinks.Count > 0)
 			{
 				writer.WriteStartElement("groups");
 				Type expectedType = typeof(DataLinkFormattingModelHasgroups);
-				foreach (DataLinkFormattingModelHasgroups instance in insts)
+				foreach (DataLinkFormattingModelHasgroups instance in groupsLinks)
 				{
 					if (serializationContext.Result.Failed)
 						break;
@@ -658,12 +658,12 @@ namespace Almera.DLF1
 				}
 				writer.WriteEndElement();
 			}
-			ReadOnlyCollection<DataLinkFormattingModelHasmessages> inst = DataLinkFormattingModelHasmessages.GetLinksTomessages(element);
-			if (!serializationContext.Result.Failed && inst.Count > 0)
+			ReadOnlyCollection<DataLinkFormattingModelHasmessages> messagesLinks = DataLinkFormattingModelHasmessages.GetLinksTomessages(element);
+			if (!serializationContext.Result.Failed && messagesLinks.Count > 0)
 			{
 				writer.WriteStartElement("messages");
 				Type expectedType = typeof(DataLinkFormattingModelHasmessages);
-				foreach (DataLinkFormattingModelHasmessages instance in inst)
+				foreach (DataLinkFormattingModelHasmessages instance in messagesLinks)
 				{
 					if (serializationContext.Result.Failed)
 						break;
@@ -801,10 +801,10 @@ namespace Almera.DLF1
 			{
 				try
 				{
-					System.Version version2 = new System.Version(version);
-					if (version2 != compatibleVersion)
+					System.Version fileVersion = new System.Version(version);
+					if (fileVersion != compatibleVersion)
 					{
-						DLF1SerializationBehaviorSerializationMessages.VersionMismatch(serializationContext, reader, compatibleVersion, version2);
+						DLF1SerializationBehaviorSerializationMessages.VersionMismatch(serializationContext, reader, compatibleVersion, fileVersion);
 					}
 				}
 				catch (ArgumentException)

@@ -39,26 +39,26 @@ namespace Almera.DLF1
 			{
 				return;
 			}
-			ModelElement parentShape = null;
+			ModelElement parentElement = null;
 			if (element is ElementLink)
 			{
 				//gets the parent element for the relationship (Can happen if you Paste in a connection after deleting it)
-				parentShape = GetParentForRelationship((ElementLink)element);
+				parentElement = GetParentForRelationship((ElementLink)element);
 			}
 			else if (element is Message)
 			{
 				//gets the parent element for Message
-				parentShape = GetParentForMessage((Message)element);
+				parentElement = GetParentForMessage((Message)element);
 			}
 			else if (element is Group)
 			{
 				//gets the parent element for Group
-				parentShape = GetParentForGroup((Group)element);
+				parentElement = GetParentForGroup((Group)element);
 			}
-			if (parentShape != null)
+			if (parentElement != null)
 			{
 				//Show the element that was added on the diagram
-				Diagram.FixUpDiagram(parentShape, element);
+				Diagram.FixUpDiagram(parentElement, element);
 			}
 		}
 		#endregion

@@ -135,20 +135,20 @@ namespace Almera.DLF1
 
 			if (!serializationContext.Result.Failed)
 			{
-				string val = reader.GetAttribute("name");
-				if (val != null)
+				string nameString = reader.GetAttribute("name");
+				if (nameString != null)
 				{
-					string p;
-					if (SerializationUtilities.TryGetValue<String>(SerializationUtilities.UnescapeXmlString(val), out p)) 
+					string nameValue;
+					if (SerializationUtilities.TryGetValue<String>(SerializationUtilities.UnescapeXmlString(nameString), out nameValue)) 
 					{
-						instanceOfGroup.Name = p;
+						instanceOfGroup.Name = nameValue;
 					}
 					else
 					{
 						DLF1SerializationBehaviorSerializationMessages.IgnoredPropertyValue(
 							serializationContext, reader, 
 							"name", 
-							typeof(String), val);
+							typeof(String), nameString);
 					}
 				}
 			}
@@ -203,12 +203,12 @@ namespace Almera.DLF1
 			{
 				DomainClassXmlSerializer serializerOfRolePlayer = serializationContext.Directory.GetSerializer(Message.DomainClassId);
 				System.Diagnostics.Debug.Assert(serializerOfRolePlayer != null, "Cannot find serializer for Message!");
-				Moniker sourceRolePlayerMoniker = 
+				Moniker targetRolePlayerMoniker = 
 					serializerOfRolePlayer.TryCreateMonikerInstance(serializationContext, reader, element, GroupReferencesmessages.DomainClassId, element.Partition);
-				if (sourceRolePlayerMoniker != null)
+				if (targetRolePlayerMoniker != null)
 				{
 					// Create a new element from a short form relationship.
-					new GroupReferencesmessages(element.Partition, new RoleAssignment(GroupReferencesmessages.GroupDomainRoleId, element), new RoleAssignment(GroupReferencesmessages.MessageDomainRoleId, sourceRolePlayerMoniker));
+					new GroupReferencesmessages(element.Partition, new RoleAssignment(GroupReferencesmessages.GroupDomainRoleId, element), new RoleAssignment(GroupReferencesmessages.MessageDomainRoleId, targetRolePlayerMoniker));
 					SerializationUtilities.Skip(reader);
 					continue;
 				}
@@ -614,10 +614,10 @@ namespace Almera.DLF1
 						serializerOfInstance.Write(serializationContext, relationship, writer);
 						continue;
 					}
-					ModelElement sourceRolePlayer = relationship.Message;
-					DomainClassXmlSerializer serializerOfRolePlayer = serializationContext.Directory.GetSerializer(sourceRolePlayer.GetDomainClass().Id);
-					System.Diagnostics.Debug.Assert(serializerOfRolePlayer != null, "Cannot find serializer for " + sourceRolePlayer.GetDomainClass().Name + "!");
-					serializerOfRolePlayer.WriteMoniker(serializationContext, sourceRolePlayer, writer, element, relationshipSerializer);
+					ModelElement targetRolePlayer = relationship.Message;
+					DomainClassXmlSerializer serializerOfRolePlayer = serializationContext.Directory.GetSerializer(targetRolePlayer.GetDomainClass().Id);
+					System.Diagnostics.Debug.Assert(serializerOfRolePlayer != null, "Cannot find serializer for " + targetRolePlayer.GetDomainClass().Name + "!");
+					serializerOfRolePlayer.WriteMoniker(serializationContext, targetRolePlayer, writer, element, relationshipSerializer);
 				}
 				writer.WriteEndElement();
 			}

@@ -334,10 +334,10 @@ namespace Almera.DLF1
 			Debug.Assert(null == derivedClasses);
 
 			derivedClasses = new Dictionary<String, DomainClassInfo>(StringComparer.CurrentCulture);
-			DomainClassInfo modelRootClassInfo = domainDataDirectory.GetDomainClass(Message.DomainClassId);
-			Debug.Assert(null != modelRootClassInfo, "Cannot find DomainClassInfo for ModelRoot!");
+			DomainClassInfo messageClassInfo = domainDataDirectory.GetDomainClass(Message.DomainClassId);
+			Debug.Assert(null != messageClassInfo, "Cannot find DomainClassInfo for ModelRoot!");
 
-			ReadOnlyCollection<DomainClassInfo> descendants = modelRootClassInfo.AllDescendants;
+			ReadOnlyCollection<DomainClassInfo> descendants = messageClassInfo.AllDescendants;
 
 			if (null != descendants)
 			{
@@ -424,21 +424,21 @@ namespace Almera.DLF1
 		protected override Moniker CreateMonikerInstance(SerializationContext serializationContext,
 			XmlReader reader, ModelElement sourceRolePlayer, Guid relDomainClassId, Partition partition)
 		{
-			string guids = SerializationUtilities.UnescapeXmlString(reader.GetAttribute(MonikerAttributeName));
-			if (null == guids)
+			string monikerString = SerializationUtilities.UnescapeXmlString(reader.GetAttribute(MonikerAttributeName));
+			if (null == monikerString)
 			{
 				DLF1SerializationBehaviorSerializationMessages.MissingMoniker(serializationContext, reader, MonikerAttributeName);
 				return null;
 			}
 			try
 			{
-				Guid elementGuid = new Guid(guids);
+				Guid elementGuid = new Guid(monikerString);
 				// Normalize the guid, use the "D" format
-				guids = elementGuid.ToString("D", CultureInfo.CurrentCulture);
+				monikerString = elementGuid.ToString("D", CultureInfo.CurrentCulture);
 
 				// Create a new Moniker based on the key
 				Moniker messageMoniker = new Moniker(
-					new MonikerKey(guids, relDomainClassId, Message.DomainClassId, partition.Store),
+					new MonikerKey(monikerString, relDomainClassId, Message.DomainClassId, partition.Store),
 					partition.Store);
 
 				// Add line and column numbers to the moniker
@@ -454,12 +454,12 @@ namespace Almera.DLF1
 			catch (FormatException)
 			{
 				DLF1SerializationBehaviorSerializationMessages.InvalidPropertyValue(serializationContext,
-					reader, MonikerAttributeName, typeof(Guid), guids);
+					reader, MonikerAttributeName, typeof(Guid), monikerString);
 			}
 			catch (OverflowException)
 			{
 				DLF1SerializationBehaviorSerializationMessages.InvalidPropertyValue(serializationContext,
-					reader, MonikerAttributeName, typeof(Guid), guids);
+					reader, MonikerAttributeName, typeof(Guid), monikerString);
 			}
 			return null;
 		}
@@ -472,10 +472,10 @@ namespace Almera.DLF1
 			Debug.Assert(null == derivedClassMonikers);
 
 			derivedClassMonikers = new Dictionary<String, DomainClassInfo>(StringComparer.CurrentCulture);
-			DomainClassInfo modelRootClassInfo = domainDataDirectory.GetDomainClass(Message.DomainClassId);
-			Debug.Assert(null != modelRootClassInfo, "Cannot find DomainClassInfo for ModelRoot!");
+			DomainClassInfo messageClassInfo = domainDataDirectory.GetDomainClass(Message.DomainClassId);
+			Debug.Assert(null != messageClassInfo, "Cannot find DomainClassInfo for ModelRoot!");
 
-			ReadOnlyCollection<DomainClassInfo> descendants = modelRootClassInfo.AllDescendants;
+			ReadOnlyCollection<DomainClassInfo> descendants = messageClassInfo.AllDescendants;
 
 			if (null != descendants)
 			{
@@ -614,26 +614,26 @@ namespace Almera.DLF1
 
 		private static void WriteChildElements(SerializationContext serializationContext, Message element, XmlWriter writer)
 		{
-			ReadOnlyCollection<MessageHasfields> fieldsrelationships = MessageHasfields.GetLinksTofields(element);
-			if (!serializationContext.Result.Failed && fieldsrelationships.Count > 0)
+			ReadOnlyCollection<MessageHasfields> fieldsLinks = MessageHasfields.GetLinksTofields(element);
+			if (!serializationContext.Result.Failed && fieldsLinks.Count > 0)
 			{
 				writer.WriteStartElement("fields");
 
 				Type relType = typeof(MessageHasfields);
-				foreach (MessageHasfields fields in fieldsrelationships)
+				foreach (MessageHasfields link in fieldsLinks)
 				{
 					if (serializationContext.Result.Failed)
 						break;
-					if (fields.GetType() != relType)
+					if (link.GetType() != relType)
 					{
 						// Write the relationship out using its Serializer
-						DomainClassXmlSerializer serializer = serializationContext.Directory.GetSerializer(fields.GetDomainClass().Id);
-						Debug.Assert(null != serializer, "Cannot find serializer for " + fields.GetDomainClass().Name + "!");
-						serializer.Write(serializationContext, fields, writer);
+						DomainClassXmlSerializer serializer = serializationContext.Directory.GetSerializer(link.GetDomainClass().Id);
+						Debug.Assert(null != serializer, "Cannot find serializer for " + link.GetDomainClass().Name + "!");
+						serializer.Write(serializationContext, link, writer);
 					}
 					else
 					{
-						ModelElement target = fields.Field;
+						ModelElement target = link.Field;
 						DomainClassXmlSerializer serializer = serializationContext.Directory.GetSerializer(target.GetDomainClass().Id);
 						Debug.Assert(null != serializer, "Cannot find serializer for " + target.GetDomainClass().Name + "!");
 						serializer.Write(serializationContext, target, writer);

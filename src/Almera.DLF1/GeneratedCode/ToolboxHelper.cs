@@ -17,7 +17,7 @@ namespace Almera.DLF1
 		public const string MessageRelationshipFilterString = "MessageRelationship.1.0";
 		
 		
-		private System.IServiceProvider sp;
+		private System.IServiceProvider serviceProvider;
 		
 		
 		protected DLF1ToolboxHelperBase(System.IServiceProvider serviceProvider)
@@ -26,7 +26,7 @@ namespace Almera.DLF1
 			{
 				throw new System.ArgumentNullException("serviceProvider");
 			}
-			this.sp = serviceProvider;
+			this.serviceProvider = serviceProvider;
 		}
 		
 		
@@ -34,7 +34,7 @@ namespace Almera.DLF1
 		{
 			get
 			{
-				return this.sp;
+				return this.serviceProvider;
 			}
 		}
 		
