@@ -41,7 +41,7 @@ namespace Almera.DLF1
                 throw new ArgumentNullException("e");
             }
 
-            if (typeof(MessageHasfields).IsAssignableFrom(((DomainClassInfo)e.DomainRelationship).ImplementationClass))
+            if (typeof(MessageHasfields).IsAssignableFrom(e.DomainRelationship.ImplementationClass))
             {
                 if (e.DomainRole.IsSource)
                 {

@@ -260,7 +260,7 @@ namespace Almera.DLF1
 		/// </summary>
 		private global::Microsoft.VisualStudio.Modeling.Diagrams.NodeShape[] GetEndShapesForConnector(global::Microsoft.VisualStudio.Modeling.Diagrams.BinaryLinkShape connector)
 		{
-			global::Microsoft.VisualStudio.Modeling.ElementLink element = ((global::Microsoft.VisualStudio.Modeling.Diagrams.PresentationElement)connector).ModelElement as global::Microsoft.VisualStudio.Modeling.ElementLink;
+			global::Microsoft.VisualStudio.Modeling.ElementLink element = connector.ModelElement as global::Microsoft.VisualStudio.Modeling.ElementLink;
 			global::Microsoft.VisualStudio.Modeling.Diagrams.NodeShape sourceShape = null;
 			global::Microsoft.VisualStudio.Modeling.Diagrams.NodeShape targetShape = null;
 
@@ -319,8 +319,7 @@ namespace Almera.DLF1
 			}
 			if (element is GroupReferencesmessages)
 			{
-				MessageConnector connection = new MessageConnector(this.Partition, new PropertyAssignment[0]);
-				return connection;
+				return new MessageConnector(this.Partition, new PropertyAssignment[0]);
 			}
 			return base.CreateChildShape(element);
 		}

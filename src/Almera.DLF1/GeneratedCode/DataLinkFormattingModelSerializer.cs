@@ -727,8 +727,7 @@ namespace Almera.DLF1
 			if (element == null)
 				throw new ArgumentNullException("element");
 			#endregion
-			string monikerQualifier = string.Empty;
-			return monikerQualifier;
+			return string.Empty;
 		}
 		#endregion
 		#region Root element - Read and Write methods

@@ -164,12 +164,12 @@ namespace Almera.DLF1
 			[global::System.Diagnostics.DebuggerStepThrough]
 			get
 			{
-				return Microsoft.VisualStudio.Modeling.DomainRoleInfo.GetLinkedElement((Microsoft.VisualStudio.Modeling.ModelElement)(this), global::Almera.DLF1.MessageHasfields.FieldDomainRoleId) as global::Almera.DLF1.Message;
+				return Microsoft.VisualStudio.Modeling.DomainRoleInfo.GetLinkedElement(this, global::Almera.DLF1.MessageHasfields.FieldDomainRoleId) as global::Almera.DLF1.Message;
 			}
 			[global::System.Diagnostics.DebuggerStepThrough]
 			set
 			{
-				Microsoft.VisualStudio.Modeling.DomainRoleInfo.SetLinkedElement((Microsoft.VisualStudio.Modeling.ModelElement)(this), global::Almera.DLF1.MessageHasfields.FieldDomainRoleId, (Microsoft.VisualStudio.Modeling.ModelElement)value);
+				Microsoft.VisualStudio.Modeling.DomainRoleInfo.SetLinkedElement(this, global::Almera.DLF1.MessageHasfields.FieldDomainRoleId, value);
 			}
 		}
 		#endregion // Association Properties
@@ -705,12 +705,12 @@ namespace Almera.DLF1
 			[global::System.Diagnostics.DebuggerStepThrough]
 			get
 			{
-				return Microsoft.VisualStudio.Modeling.DomainRoleInfo.GetLinkedElement((Microsoft.VisualStudio.Modeling.ModelElement)(this), global::Almera.DLF1.DataLinkFormattingModelHasgroups.GroupDomainRoleId) as global::Almera.DLF1.DataLinkFormattingModel;
+				return Microsoft.VisualStudio.Modeling.DomainRoleInfo.GetLinkedElement(this, global::Almera.DLF1.DataLinkFormattingModelHasgroups.GroupDomainRoleId) as global::Almera.DLF1.DataLinkFormattingModel;
 			}
 			[global::System.Diagnostics.DebuggerStepThrough]
 			set
 			{
-				Microsoft.VisualStudio.Modeling.DomainRoleInfo.SetLinkedElement((Microsoft.VisualStudio.Modeling.ModelElement)(this), global::Almera.DLF1.DataLinkFormattingModelHasgroups.GroupDomainRoleId, (Microsoft.VisualStudio.Modeling.ModelElement)value);
+				Microsoft.VisualStudio.Modeling.DomainRoleInfo.SetLinkedElement(this, global::Almera.DLF1.DataLinkFormattingModelHasgroups.GroupDomainRoleId, value);
 			}
 		}
 

@@ -71,9 +71,7 @@ namespace Almera.DLF1
 		/// <returns>The element that is the parent for the element</returns>
 		public static DataLinkFormattingModel GetParentForGroup(Group  root)
 		{
-			DataLinkFormattingModel ParentForGroup = root.DataLinkFormattingModel; 	
-			if (ParentForGroup == null) return null;
-			return ParentForGroup;
+			return root.DataLinkFormattingModel;
 		}
 		#endregion
 
@@ -84,9 +82,7 @@ namespace Almera.DLF1
 		/// <returns>The element that is the parent for the element</returns>
 		public static DataLinkFormattingModel GetParentForMessage(Message  root)
 		{
-			DataLinkFormattingModel ParentForMessage = root.DataLinkFormattingModel; 	
-			if (ParentForMessage == null) return null;
-			return ParentForMessage;
+			return root.DataLinkFormattingModel;
 		}
 		#endregion
 

@@ -609,8 +609,8 @@ namespace Almera.DLF1
 					if (serializationContext.Result.Failed) break;
 					if (relationship.GetType() != instanceType) 
 					{
-						DomainClassXmlSerializer serializerOfInstance = serializationContext.Directory.GetSerializer(((ModelElement)relationship).GetDomainClass().Id);
-						System.Diagnostics.Debug.Assert(serializerOfInstance != null, "Cannot find serializer for " + ((ModelElement)relationship).GetDomainClass().Name + "!");
+						DomainClassXmlSerializer serializerOfInstance = serializationContext.Directory.GetSerializer(relationship.GetDomainClass().Id);
+						System.Diagnostics.Debug.Assert(serializerOfInstance != null, "Cannot find serializer for " + relationship.GetDomainClass().Name + "!");
 						serializerOfInstance.Write(serializationContext, relationship, writer);
 						continue;
 					}

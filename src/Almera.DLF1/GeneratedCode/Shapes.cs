@@ -180,7 +180,7 @@ namespace Almera.DLF1
 			// Class styles
 			base.InitializeResources(classStyleSet);
 			PenSettings shapeOutlinePenSettings = new PenSettings();
-			shapeOutlinePenSettings.Color = global::System.Drawing.Color.FromArgb(((System.Byte)(0)), ((System.Byte)(0)), ((System.Byte)(0)), ((System.Byte)(0)));
+			shapeOutlinePenSettings.Color = global::System.Drawing.Color.FromArgb(0, 0, 0, 0);
 			classStyleSet.OverridePen(DiagramPens.ShapeOutline, shapeOutlinePenSettings);
 			BrushSettings shapeBackgroundBrushSettings = new BrushSettings();
 			shapeBackgroundBrushSettings.Color = global::System.Drawing.Color.FromKnownColor(KnownColor.LightBlue);
@@ -583,8 +583,7 @@ namespace Almera.DLF1
 		{
 			global::Almera.DLF1.Message messageElement = (global::Almera.DLF1.Message)element;
 
-			LinkedElementCollection<global::Almera.DLF1.Field> fields = messageElement.fields ;
-			return fields;
+			return messageElement.fields;
 		}
 		#endregion
 
