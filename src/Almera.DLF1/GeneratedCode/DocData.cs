@@ -236,28 +236,28 @@ namespace Almera.DLF1
 		public int OnAfterAttributeChange(uint docCookie, uint grfAttribs)
 		{
 			RestoreSubordinateFile();
-			return 0;
+			return VSConstants.S_OK;
 		}
 		public int OnAfterDocumentWindowHide(uint docCookie, IVsWindowFrame pFrame)
 		{
-			return 0;
+			return VSConstants.S_OK;
 		}
 		public int OnAfterFirstDocumentLock(uint docCookie, uint dwRDTLockType, uint dwReadLocksRemaining, uint dwEditLocksRemaining)
 		{
-			return 0;
+			return VSConstants.S_OK;
 		}
 		public int OnAfterSave(uint docCookie)
 		{
 			RestoreSubordinateFile();
-			return 0;
+			return VSConstants.S_OK;
 		}
 		public int OnBeforeDocumentWindowShow(uint docCookie, int fFirstShow, IVsWindowFrame pFrame)
 		{
-			return 0;
+			return VSConstants.S_OK;
 		}
 		public int OnBeforeLastDocumentUnlock(uint docCookie, uint dwRDTLockType, uint dwReadLocksRemaining, uint dwEditLocksRemaining)
 		{
-			return 0;
+			return VSConstants.S_OK;
 		}
 		#endregion
 	}

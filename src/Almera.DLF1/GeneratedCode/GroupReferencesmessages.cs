@@ -65,7 +65,7 @@ namespace Almera.DLF1
 		/// <summary>
 		/// Source domain role relationship property accessor.
 		/// </summary>
-		[Microsoft.VisualStudio.Modeling.DomainRole((Microsoft.VisualStudio.Modeling.DomainRoleOrder)0, PropertyName = "messages", PropertyDisplayNameKey = "Almera.DLF1.GroupReferencesmessages/Group.PropertyDisplayName", Multiplicity = Microsoft.VisualStudio.Modeling.Multiplicity.ZeroMany)]
+		[Microsoft.VisualStudio.Modeling.DomainRole(Microsoft.VisualStudio.Modeling.DomainRoleOrder.Source, PropertyName = "messages", PropertyDisplayNameKey = "Almera.DLF1.GroupReferencesmessages/Group.PropertyDisplayName", Multiplicity = Microsoft.VisualStudio.Modeling.Multiplicity.ZeroMany)]
 		[Microsoft.VisualStudio.Modeling.DomainObjectId("0c55cbf6-d7d8-400c-be00-b04cc56ec7d5")]
 		[Microsoft.VisualStudio.Modeling.Design.DisplayNameResource("Almera.DLF1.GroupReferencesmessages/Group.DisplayName", typeof(global::Almera.DLF1.DLF1DomainModel), "Almera.DLF1.GeneratedCode.DomainModelResx")]
 		[Microsoft.VisualStudio.Modeling.Design.DescriptionResource("Almera.DLF1.GroupReferencesmessages/Group.Description", typeof(global::Almera.DLF1.DLF1DomainModel), "Almera.DLF1.GeneratedCode.DomainModelResx")]
@@ -106,7 +106,7 @@ namespace Almera.DLF1
 		/// <summary>
 		/// Target domain role relationship property accessor.
 		/// </summary>
-		[Microsoft.VisualStudio.Modeling.DomainRole((Microsoft.VisualStudio.Modeling.DomainRoleOrder)1, PropertyName = "Group", PropertyDisplayNameKey = "Almera.DLF1.GroupReferencesmessages/Message.PropertyDisplayName", Multiplicity = Microsoft.VisualStudio.Modeling.Multiplicity.One)]
+		[Microsoft.VisualStudio.Modeling.DomainRole(Microsoft.VisualStudio.Modeling.DomainRoleOrder.Target, PropertyName = "Group", PropertyDisplayNameKey = "Almera.DLF1.GroupReferencesmessages/Message.PropertyDisplayName", Multiplicity = Microsoft.VisualStudio.Modeling.Multiplicity.One)]
 		[Microsoft.VisualStudio.Modeling.DomainObjectId("5f914a56-8f02-4f37-b3da-339106305983")]
 		[Microsoft.VisualStudio.Modeling.Design.DisplayNameResource("Almera.DLF1.GroupReferencesmessages/Message.DisplayName", typeof(global::Almera.DLF1.DLF1DomainModel), "Almera.DLF1.GeneratedCode.DomainModelResx")]
 		[Microsoft.VisualStudio.Modeling.Design.DescriptionResource("Almera.DLF1.GroupReferencesmessages/Message.Description", typeof(global::Almera.DLF1.DLF1DomainModel), "Almera.DLF1.GeneratedCode.DomainModelResx")]

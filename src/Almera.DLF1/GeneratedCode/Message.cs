@@ -51,7 +51,7 @@ namespace Almera.DLF1
 		/// MessageId: DomainClass 
 		/// (Id: 666308bd-c526-4483-8d0a-8136b82960fc).
 		/// </summary>
-		public static readonly global::System.Guid DomainClassId = new global::System.Guid(0x666308bd, 0xc526, 0x4483, 0x8d, 0xa, 0x81, 0x36, 0xb8, 0x29, 0x60, 252);
+		public static readonly global::System.Guid DomainClassId = new global::System.Guid(0x666308bd, 0xc526, 0x4483, 0x8d, 0xa, 0x81, 0x36, 0xb8, 0x29, 0x60, 0xfc);
 		#endregion
 
 		#region Name domain property code
@@ -64,7 +64,7 @@ namespace Almera.DLF1
 		/// (Id: cf2a06be-ee75-4e46-808b-6741f7be4ce4).
 		/// </summary>
 		/// <value>Value for the domain property Name as a System.String.</value>
-		public static readonly global::System.Guid NameDomainPropertyId = new global::System.Guid(0xcf2a06be, 0xee75, 0x4e46, 0x80, 0x8b, 0x67, 0x41, 0xf7, 190, 0x4c, 0xe4);
+		public static readonly global::System.Guid NameDomainPropertyId = new global::System.Guid(0xcf2a06be, 0xee75, 0x4e46, 0x80, 0x8b, 0x67, 0x41, 0xf7, 0xbe, 0x4c, 0xe4);
 		#endregion
 
 		#region Name domain property handler

@@ -65,7 +65,7 @@ namespace Almera.DLF1
 		/// <summary>
 		/// Source domain role relationship property accessor.
 		/// </summary>
-		[Microsoft.VisualStudio.Modeling.DomainRole((Microsoft.VisualStudio.Modeling.DomainRoleOrder)0, PropertyName = "fields", PropertyDisplayNameKey = "Almera.DLF1.MessageHasfields/Message.PropertyDisplayName", Multiplicity = Microsoft.VisualStudio.Modeling.Multiplicity.ZeroMany)]
+		[Microsoft.VisualStudio.Modeling.DomainRole(Microsoft.VisualStudio.Modeling.DomainRoleOrder.Source, PropertyName = "fields", PropertyDisplayNameKey = "Almera.DLF1.MessageHasfields/Message.PropertyDisplayName", Multiplicity = Microsoft.VisualStudio.Modeling.Multiplicity.ZeroMany)]
 		[Microsoft.VisualStudio.Modeling.DomainObjectId("15ed22ce-55c5-499c-803a-e4166576e389")]
 		[Microsoft.VisualStudio.Modeling.Design.DisplayNameResource("Almera.DLF1.MessageHasfields/Message.DisplayName", typeof(global::Almera.DLF1.DLF1DomainModel), "Almera.DLF1.GeneratedCode.DomainModelResx")]
 		[Microsoft.VisualStudio.Modeling.Design.DescriptionResource("Almera.DLF1.MessageHasfields/Message.Description", typeof(global::Almera.DLF1.DLF1DomainModel), "Almera.DLF1.GeneratedCode.DomainModelResx")]
@@ -106,7 +106,7 @@ namespace Almera.DLF1
 		/// <summary>
 		/// Target domain role relationship property accessor.
 		/// </summary>
-		[Microsoft.VisualStudio.Modeling.DomainRole((Microsoft.VisualStudio.Modeling.DomainRoleOrder)1, PropagatesDelete=true, PropagatesCopy=true, PropertyName = "Message", PropertyDisplayNameKey = "Almera.DLF1.MessageHasfields/Field.PropertyDisplayName", Multiplicity = Microsoft.VisualStudio.Modeling.Multiplicity.One)]
+		[Microsoft.VisualStudio.Modeling.DomainRole(Microsoft.VisualStudio.Modeling.DomainRoleOrder.Target, PropagatesDelete=true, PropagatesCopy=true, PropertyName = "Message", PropertyDisplayNameKey = "Almera.DLF1.MessageHasfields/Field.PropertyDisplayName", Multiplicity = Microsoft.VisualStudio.Modeling.Multiplicity.One)]
 		[Microsoft.VisualStudio.Modeling.DomainObjectId("b250cee1-56a2-4cb5-b06a-3c108204e7ab")]
 		[Microsoft.VisualStudio.Modeling.Design.DisplayNameResource("Almera.DLF1.MessageHasfields/Field.DisplayName", typeof(global::Almera.DLF1.DLF1DomainModel), "Almera.DLF1.GeneratedCode.DomainModelResx")]
 		[Microsoft.VisualStudio.Modeling.Design.DescriptionResource("Almera.DLF1.MessageHasfields/Field.Description", typeof(global::Almera.DLF1.DLF1DomainModel), "Almera.DLF1.GeneratedCode.DomainModelResx")]
