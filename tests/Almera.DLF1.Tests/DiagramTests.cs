@@ -9,7 +9,7 @@ using Xunit;
 namespace Almera.DLF1.Tests
 {
 	/// <summary>
-	/// D4 and D5: the connector tool, and the diagram following the model.
+	/// The connector tool, and the diagram following the model.
 	/// </summary>
 	public class DiagramTests
 	{

@@ -9,7 +9,7 @@ using Xunit;
 namespace Almera.DLF1.Tests
 {
 	/// <summary>
-	/// D1 and D2: opening and saving .dlf1 documents through DLF1EditorFactory, and the load's error paths.
+	/// Opening and saving .dlf1 documents through DLF1EditorFactory, and the load's error paths.
 	/// </summary>
 	public class DocumentTests : IDisposable
 	{

@@ -9,7 +9,7 @@ using Xunit;
 namespace Almera.DLF1.Tests
 {
 	/// <summary>
-	/// D3: toolbox items, merging dropped items, fields, property changes, delete and copy closures.
+	/// Toolbox items, merging dropped items, fields, property changes, delete and copy closures.
 	/// </summary>
 	public class EditingTests
 	{

@@ -7,7 +7,7 @@ using Xunit;
 namespace Almera.DLF1.Tests
 {
 	/// <summary>
-	/// D6: the validation methods, run by category.
+	/// The validation methods, run by category.
 	/// </summary>
 	public class ValidationTests
 	{
