@@ -205,9 +205,9 @@ namespace Almera.DLF1
 				{
 					// Short form serialized.
 					Type expectedType = typeof(DataLinkFormattingModelHasgroups);
-					DomainRelationshipXmlSerializer RelSerializer = serializationContext.Directory.GetSerializer(DataLinkFormattingModelHasgroups.DomainClassId) as DomainRelationshipXmlSerializer;
-					Debug.Assert(RelSerializer != null, "Cannot find serializer for DataLinkFormattingModelHasgroups!");
-					DataLinkFormattingModelHasgroups childRel = RelSerializer.TryCreateInstance(serializationContext, reader, element.Partition) as DataLinkFormattingModelHasgroups;
+					DomainRelationshipXmlSerializer relSerializer = serializationContext.Directory.GetSerializer(DataLinkFormattingModelHasgroups.DomainClassId) as DomainRelationshipXmlSerializer;
+					Debug.Assert(relSerializer != null, "Cannot find serializer for DataLinkFormattingModelHasgroups!");
+					DataLinkFormattingModelHasgroups childRel = relSerializer.TryCreateInstance(serializationContext, reader, element.Partition) as DataLinkFormattingModelHasgroups;
 					if (childRel != null)
 					{
 						if(childRel.GetType() == expectedType)
@@ -251,9 +251,9 @@ namespace Almera.DLF1
 				{
 					// Short form serialized.
 					Type expectedType = typeof(DataLinkFormattingModelHasmessages);
-					DomainRelationshipXmlSerializer RelSerializer = serializationContext.Directory.GetSerializer(DataLinkFormattingModelHasmessages.DomainClassId) as DomainRelationshipXmlSerializer;
-					Debug.Assert(RelSerializer != null, "Cannot find serializer for DataLinkFormattingModelHasmessages!");
-					DataLinkFormattingModelHasmessages childRel = RelSerializer.TryCreateInstance(serializationContext, reader, element.Partition) as DataLinkFormattingModelHasmessages;
+					DomainRelationshipXmlSerializer relSerializer = serializationContext.Directory.GetSerializer(DataLinkFormattingModelHasmessages.DomainClassId) as DomainRelationshipXmlSerializer;
+					Debug.Assert(relSerializer != null, "Cannot find serializer for DataLinkFormattingModelHasmessages!");
+					DataLinkFormattingModelHasmessages childRel = relSerializer.TryCreateInstance(serializationContext, reader, element.Partition) as DataLinkFormattingModelHasmessages;
 					if (childRel != null)
 					{
 						if(childRel.GetType() == expectedType)
@@ -372,9 +372,9 @@ namespace Almera.DLF1
 			derivedClasses = new Dictionary<string, DomainClassInfo>(StringComparer.CurrentCulture);
 			DomainClassInfo domainClass = domainDataDirectory.GetDomainClass(DataLinkFormattingModel.DomainClassId);
 			Debug.Assert(domainClass != null, "Cannot find DomainClassInfo for ModelRoot!");
-			ReadOnlyCollection<DomainClassInfo> DerivedDomainClasses = domainClass.AllDescendants;
-			if (DerivedDomainClasses != null)
-				foreach (DomainClassInfo derivedDomainClass in DerivedDomainClasses)
+			ReadOnlyCollection<DomainClassInfo> derivedDomainClasses = domainClass.AllDescendants;
+			if (derivedDomainClasses != null)
+				foreach (DomainClassInfo derivedDomainClass in derivedDomainClasses)
 				{
 					Type implementationClass = derivedDomainClass.ImplementationClass;
 					if (!implementationClass.IsAbstract)
@@ -503,9 +503,9 @@ namespace Almera.DLF1
 			derivedClassMonikers = new Dictionary<string, DomainClassInfo>(StringComparer.CurrentCulture);
 			DomainClassInfo domainClass = domainDataDirectory.GetDomainClass(DataLinkFormattingModel.DomainClassId);
 			Debug.Assert(domainClass != null, "Cannot find DomainClassInfo for ModelRoot!");
-			ReadOnlyCollection<DomainClassInfo> DerivedDomainClasses = domainClass.AllDescendants;
-			if (DerivedDomainClasses != null)
-				foreach (DomainClassInfo derivedDomainClass in DerivedDomainClasses)
+			ReadOnlyCollection<DomainClassInfo> derivedDomainClasses = domainClass.AllDescendants;
+			if (derivedDomainClasses != null)
+				foreach (DomainClassInfo derivedDomainClass in derivedDomainClasses)
 				{
 					DomainClassXmlSerializer derivedSerializer = serializationContext.Directory.GetSerializer(derivedDomainClass.Id);
 					if (derivedSerializer != null)
@@ -755,18 +755,18 @@ namespace Almera.DLF1
 			{
 				if (schemaResolver != null)
 				{
-					string NamespaceURI = reader.NamespaceURI;
-					if (!string.IsNullOrEmpty(NamespaceURI))
+					string namespaceUri = reader.NamespaceURI;
+					if (!string.IsNullOrEmpty(namespaceUri))
 					{
-						IList<string> relevantSchemas = schemaResolver.ResolveSchema(NamespaceURI);
+						IList<string> relevantSchemas = schemaResolver.ResolveSchema(namespaceUri);
 						if (relevantSchemas != null && relevantSchemas.Count > 0)
 						{
 							if (relevantSchemas.Count > 1)
 							{
-								DLF1SerializationBehaviorSerializationMessages.AmbiguousSchema(serializationContext, reader, NamespaceURI, relevantSchemas[0]);
+								DLF1SerializationBehaviorSerializationMessages.AmbiguousSchema(serializationContext, reader, namespaceUri, relevantSchemas[0]);
 							}
 							XmlSchemaSet schemaSet = new XmlSchemaSet(reader.NameTable);
-							schemaSet.Add(NamespaceURI, relevantSchemas[0]);
+							schemaSet.Add(namespaceUri, relevantSchemas[0]);
 							XmlReaderSettings rs = new XmlReaderSettings();
 							rs.ConformanceLevel = ConformanceLevel.Auto;
 							rs.ValidationType = ValidationType.Schema;
@@ -782,7 +782,7 @@ namespace Almera.DLF1
 						}
 						else
 						{
-							DLF1SerializationBehaviorSerializationMessages.NoSchema(serializationContext, reader, NamespaceURI);
+							DLF1SerializationBehaviorSerializationMessages.NoSchema(serializationContext, reader, namespaceUri);
 						}
 					}
 				}

@@ -93,16 +93,16 @@ namespace Almera.DLF1
 		/// <returns>The element that is the parent for the element</returns>
 		private static ModelElement GetParentForRelationship(ElementLink elementLink)
 		{
-			ReadOnlyCollection<ModelElement> connectedShapes = elementLink.LinkedElements;
-			if(connectedShapes.Count == 2) // This test needed when deleting links with single undo transaction
+			ReadOnlyCollection<ModelElement> linkedElements = elementLink.LinkedElements;
+			if(linkedElements.Count == 2) // This test needed when deleting links with single undo transaction
 			{
 				#region Find the common parent of the connected shapes
-				ShapeElement shape1 = connectedShapes[0] as ShapeElement;
-				ShapeElement shape2 = connectedShapes[1] as ShapeElement;
+				ShapeElement shape1 = linkedElements[0] as ShapeElement;
+				ShapeElement shape2 = linkedElements[1] as ShapeElement;
 
 				if (shape1 == null)
 				{
-					LinkedElementCollection<PresentationElement> presentations = PresentationViewsSubject.GetPresentation(connectedShapes[0]);
+					LinkedElementCollection<PresentationElement> presentations = PresentationViewsSubject.GetPresentation(linkedElements[0]);
 					foreach(PresentationElement element in presentations)
 					{
 						ShapeElement shape = element as ShapeElement;
@@ -115,7 +115,7 @@ namespace Almera.DLF1
 				}
 				if (shape2 == null)
 				{
-					LinkedElementCollection<PresentationElement> presentations = PresentationViewsSubject.GetPresentation(connectedShapes[1]);
+					LinkedElementCollection<PresentationElement> presentations = PresentationViewsSubject.GetPresentation(linkedElements[1]);
 					foreach(PresentationElement element in presentations)
 					{
 						ShapeElement shape = element as ShapeElement;

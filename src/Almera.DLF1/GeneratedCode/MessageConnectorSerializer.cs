@@ -155,10 +155,10 @@ namespace Almera.DLF1
 			DomainClassInfo domainClass = domainDataDirectory.GetDomainClass(MessageConnector.DomainClassId);
 			Debug.Assert(null != domainClass, "Cannot find DomainClassInfo for ModelRoot!");
 
-			ReadOnlyCollection<DomainClassInfo> derivedClasses = domainClass.AllDescendants;
-			if (null != derivedClasses)
+			ReadOnlyCollection<DomainClassInfo> descendants = domainClass.AllDescendants;
+			if (null != descendants)
 			{
-				foreach (DomainClassInfo derivedDomainClass in derivedClasses)
+				foreach (DomainClassInfo derivedDomainClass in descendants)
 				{
 					Type implType = derivedDomainClass.ImplementationClass;
 					if (!implType.IsAbstract)
@@ -240,10 +240,10 @@ namespace Almera.DLF1
 			DomainClassInfo domainClass = domainDataDirectory.GetDomainClass(MessageConnector.DomainClassId);
 			Debug.Assert(null != domainClass, "Cannot find DomainClassInfo for ModelRoot!");
 
-			ReadOnlyCollection<DomainClassInfo> derivedClasses = domainClass.AllDescendants;
-			if (null != derivedClasses)
+			ReadOnlyCollection<DomainClassInfo> descendants = domainClass.AllDescendants;
+			if (null != descendants)
 			{
-				foreach (DomainClassInfo derivedDomainClass in derivedClasses)
+				foreach (DomainClassInfo derivedDomainClass in descendants)
 				{
 					DomainClassXmlSerializer derivedSerializer = serializationContext.Directory.GetSerializer(derivedDomainClass.Id);
 					if (null != derivedSerializer)

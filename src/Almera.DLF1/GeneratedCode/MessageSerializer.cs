@@ -92,7 +92,7 @@ namespace Almera.DLF1
 							!reader.EOF &&
 							reader.NodeType == XmlNodeType.Element)
 						{
-							// we didn"t read the element. skip it
+							// we didn't read the element. skip it
 							DLF1SerializationBehaviorSerializationMessages.UnexpectedXmlElement(serializationContext, reader);
 							SerializationUtilities.Skip(reader);
 						}
