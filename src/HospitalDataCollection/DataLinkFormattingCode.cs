@@ -54,7 +54,8 @@ namespace Almera.DataCollection.Group1
 
                     //define the width of every field
                     int length = fieldsDefinition[column].To - fieldsDefinition[column].From+1;
-                    if (fieldData is string)
+                    //a null field is written as an empty string
+                    if (fieldData is string || fieldData is DBNull)
                     {
                         string inputData =Convert.ToString(fieldData);
                         if(inputData.Length>length)
@@ -140,8 +141,8 @@ namespace Almera.DataCollection.Group1
                     }
                     else if(fieldsDefinition[column].FieldType == typeof(int))
                     {
-                        //transfer string to int
-                        newRow[fieldsDefinition[column].Name] = Convert.ToInt32(fieldData);
+                        //transfer string to int, a blank field is null
+                        newRow[fieldsDefinition[column].Name] = fieldData.Trim().Length == 0 ? (object)DBNull.Value : Convert.ToInt32(fieldData);
                     }
                 }
                 //transfer every row data to the table
@@ -197,7 +198,8 @@ namespace Almera.DataCollection.Group1
 
                     //define the width of every field
                     int length = fieldsDefinition[column].To - fieldsDefinition[column].From + 1;
-                    if (fieldData is string)
+                    //a null field is written as an empty string
+                    if (fieldData is string || fieldData is DBNull)
                     {
                         string inputData = Convert.ToString(fieldData);
                         if (inputData.Length > length)
@@ -283,8 +285,8 @@ namespace Almera.DataCollection.Group1
                     }
                     else if (fieldsDefinition[column].FieldType == typeof(int))
                     {
-                        //transfer string to int
-                        newRow[fieldsDefinition[column].Name] = Convert.ToInt32(fieldData);
+                        //transfer string to int, a blank field is null
+                        newRow[fieldsDefinition[column].Name] = fieldData.Trim().Length == 0 ? (object)DBNull.Value : Convert.ToInt32(fieldData);
                     }
                 }
                 //transfer every row data to the table

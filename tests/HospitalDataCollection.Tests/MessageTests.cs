@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using Almera.DataCollection.Group1;
 using Xunit;
@@ -14,8 +15,10 @@ namespace Almera.DataCollection.Tests
 			table.Columns.Add("Field12", typeof(string));
 			table.Rows.Add(7, "a");
 			table.Rows.Add(42, "bc");
+			table.Rows.Add(DBNull.Value, DBNull.Value);
 
-			Assert.Equal("07a \n42bc", new Message1().Encode(table));
+			// a null field is left blank, so the record keeps its width
+			Assert.Equal("07a \n42bc\n    ", new Message1().Encode(table));
 		}
 
 		[Fact]
@@ -37,6 +40,7 @@ namespace Almera.DataCollection.Tests
 			Assert.Equal(0, new Message2().Decode("").Rows.Count);
 			Assert.Equal("a ", new Message1().Decode("07a").Rows[0]["Field12"]);
 			Assert.Equal("Hospital  ", new Message2().Decode("Hospital").Rows[0]["Field21"]);
+			Assert.Equal(DBNull.Value, new Message1().Decode("  a ").Rows[0]["Field11"]);
 		}
 
 		[Fact]
